@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Spawns and removes cubes, keeps the counts, and refreshes the on-screen stats.
