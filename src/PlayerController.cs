@@ -220,8 +220,8 @@ public class PlayerController : MonoBehaviour {
 				SpawnMoreCubes = 0;
 			}
 		}
-		// Switches to the middle speed one game second before ResumeMedSpeed.
-		if (ResumeMedSpeed > 0 && Time.time > ResumeMedSpeed - 1) {
+		// Switches to the middle speed once ResumeMedSpeed has passed.
+		if (ResumeMedSpeed > 0 && Time.time > ResumeMedSpeed) {
 			Time.timeScale = MidSpeed;
 			Time.fixedDeltaTime = 0.02f*Time.timeScale;      //realtime physics based on realtime
 			ResumeMedSpeed = 0;
