@@ -4,7 +4,7 @@ public class PlayerTests
 {
 	static void Stay (GameObject on, GameObject other) => on.SendMessage ("OnCollisionStay", new Collision (other, new Vector3 ()));
 
-	internal static void Near (Vector3 expected, Vector3 actual) => Assert.True (Vector3.Distance (expected, actual) < 0.001f, actual.ToString ());
+	internal static void Near (Vector3 expected, Vector3 actual) => Assert.True (Vector3.Distance (expected, actual) < 0.001f);
 
 	internal static int FramesWhile (Func<bool> condition)
 	{

@@ -115,6 +115,7 @@ namespace UnityEngine
 			Objects.Clear ();
 			Input.Reset ();
 			Time.time = 0;
+			Time.deltaTime = 0.02f;
 			Time.timeScale = 1;
 			Time.fixedDeltaTime = 0.02f;
 			Random.source = new System.Random (seed);
