@@ -17,9 +17,9 @@ public class Level
 	public Rotate Coin;
 	public TriggerWinCamera WinCamera;
 
-	public Level (int seed = 0)
+	public Level ()
 	{
-		Scene.Reset (seed);
+		Scene.Reset ();
 		Controller = Make ("GameController", new Vector3 (), "GameController").AddComponent<GameController> ();
 
 		Player = Make ("Player", new Vector3 (0, 0.5f, 0), "Player");

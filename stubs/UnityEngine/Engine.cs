@@ -110,7 +110,7 @@ namespace UnityEngine
 		}
 
 		/** Empties the scene and sets back the clock, the input and the random numbers. */
-		public static void Reset (int seed = 0)
+		public static void Reset ()
 		{
 			Objects.Clear ();
 			Input.Reset ();
@@ -118,7 +118,7 @@ namespace UnityEngine
 			Time.deltaTime = 0.02f;
 			Time.timeScale = 1;
 			Time.fixedDeltaTime = 0.02f;
-			Random.source = new System.Random (seed);
+			Random.source = new System.Random (0);
 		}
 	}
 }
