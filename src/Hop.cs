@@ -59,7 +59,7 @@ public class Hop : MonoBehaviour
 
 			//Don't make sound too often. The more cubes, the less the chance of a sound.
 			//the percent cut off is the percentage of the cube count max. The closer to 1, the less total sounds.
-			PercentCutoffSound = gameController.CubeCount / 100;
+			PercentCutoffSound = gameController.CubeCount / 100f;
 
 			//keep the cutoff between .5 and .99
 			PercentCutoffSound = Mathf.Min (PercentCutoffSound, .99f);
@@ -84,8 +84,10 @@ public class Hop : MonoBehaviour
 	public void OnCollisionExit (Collision collision)
 	{
 		// Clearing HopTime stops the forces from OnCollisionStay until the next ground contact.
-		HopTime = 0f;
-		Jump = 0f;
+		if (collision.gameObject.tag == "Ground") {
+			HopTime = 0f;
+			Jump = 0f;
+		}
 	}
 
 	public void Start ()

@@ -138,6 +138,7 @@ public class WorldTests
 			cube.GetComponent<AudioSource> ().Stop ();
 			cube.SendMessage ("OnCollisionEnter", Contact (level.Ground, 1));
 			cube.SendMessage ("OnCollisionStay", Contact (level.Walls, 0));
+			cube.SendMessage ("OnCollisionExit", Contact (Cubes ()[1], 0));
 			Assert.Equal (0, cube.rigidbody.velocity.y);
 			cube.SendMessage ("OnCollisionStay", Contact (level.Ground, 0));
 			Assert.Equal (cube.rigidbody.velocity.y / 0.02f > 550, cube.GetComponent<AudioSource> ().isPlaying);

@@ -137,11 +137,10 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool freezeRotation;
-		public float mass = 1;
 
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 
-		public void AddForce (Vector3 force) => velocity = velocity + force * (Time.fixedDeltaTime / mass);
+		public void AddForce (Vector3 force) => velocity = velocity + force * Time.fixedDeltaTime;
 
 		public void AddForce (float x, float y, float z) => AddForce (new Vector3 (x, y, z));
 
