@@ -91,8 +91,8 @@ public class PlayerController : MonoBehaviour {
 		}
 		//teleportation upwards when below SuperLow
 		if (gameObject.transform.position.y < SuperLow) {
-			Vector3 hello = new Vector3(0,TeleportHeight,0);
-			gameObject.rigidbody.MovePosition (hello);
+			Vector3 teleportPosition = new Vector3(0,TeleportHeight,0);
+			gameObject.rigidbody.MovePosition (teleportPosition);
 			// Music switches only the first time.
 			if (!WinMusicIsPlaying) {
 				oldMusic.Stop ();
