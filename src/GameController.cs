@@ -91,7 +91,6 @@ public class GameController : MonoBehaviour
 			//for some reason it won't work if the platform is not rigidbody.
 			if (platform) {
 				Vector3 newposition;
-				newposition = new Vector3 ();
 				newposition = platform.rigidbody.transform.position;
 				newposition.y = 1;
 				platform.rigidbody.MovePosition (newposition);

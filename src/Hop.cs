@@ -66,7 +66,7 @@ public class Hop : MonoBehaviour
 			PercentCutoffSound = Mathf.Max (PercentCutoffSound, .5f);
 
 			//only play a sound if the jump lies above the cutoff part of the jump range.
-			if ((Jump) > (JumpRange_Max - JumpRange_Min) * PercentCutoffSound + JumpRange_Min) {		
+			if (Jump > (JumpRange_Max - JumpRange_Min) * PercentCutoffSound + JumpRange_Min) {		
 				//get the volume based on the jump
 				float NewVolume = VolumeRatio * Jump;
 				//get the pitch based on the cube size

@@ -146,7 +146,7 @@ public class PlaySoundifPlayer : MonoBehaviour
 							//seed cubes about half a unit around the splat
 							Vector3 newposition = SplatPosition + Random.insideUnitSphere * .5f;
 							//keep the new cube volume together
-							gameController.AddCube (newposition, Mathf.Pow (Mathf.Pow (size, 3) / howmany, (float) 1 / 3));
+							gameController.AddCube (newposition, Mathf.Pow (Mathf.Pow (size, 3) / howmany, 1f / 3));
 						}
 
 						audio.pitch = PitchRatio * (BiggestSize - size / howmany) + PitchOffset;
